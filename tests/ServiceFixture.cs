@@ -41,6 +41,7 @@ namespace La.Tests
     {
       factory.Close();
       host.Close();
+      Directory.Delete( Folder, true );
     }
   }
 

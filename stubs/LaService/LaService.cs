@@ -320,6 +320,11 @@ namespace La.StandIn
       return new Size( pixel * chip.ChipWindowWidth, pixel * chip.ChipWindowHeight );
     }
 
+    static bool BinningAvailable( int horizBin, int vertBin )
+    {
+      return Binnings.Contains( horizBin ) && Binnings.Contains( vertBin );
+    }
+
     uint MaxIntensity()
     {
       return (uint)( 4095 * chip.HorizontalBinning * chip.VerticalBinning );
@@ -403,7 +408,7 @@ namespace La.StandIn
     public void SetCameraChipInfo( ChipInfo c )
     {
       Remember();
-      if ( !Check( c != null && Binnings.Contains( c.HorizontalBinning ) && Binnings.Contains( c.VerticalBinning )
+      if ( !Check( c != null && BinningAvailable( c.HorizontalBinning, c.VerticalBinning )
         && c.ChipWindowX >= 0 && c.ChipWindowY >= 0 && c.ChipWindowWidth > 0 && c.ChipWindowHeight > 0
         && c.ChipWindowX + c.ChipWindowWidth <= ChipSize && c.ChipWindowY + c.ChipWindowHeight <= ChipSize,
         "Binning or chip window out of range" ) )
@@ -422,13 +427,13 @@ namespace La.StandIn
     public ChipInfo GetMaximumChipWindow( int horizBin, int vertBin )
     {
       Remember();
-      return IsBinningAvailable( horizBin, vertBin ) ? new ChipInfo( horizBin, vertBin, 0, 0, ChipSize, ChipSize ) : null;
+      return BinningAvailable( horizBin, vertBin ) ? new ChipInfo( horizBin, vertBin, 0, 0, ChipSize, ChipSize ) : null;
     }
 
     public bool IsBinningAvailable( int horizBin, int vertBin )
     {
       Remember();
-      return Binnings.Contains( horizBin ) && Binnings.Contains( vertBin );
+      return BinningAvailable( horizBin, vertBin );
     }
 
     public void SetCameraAdvancedParameter( CameraParameterEnum paramName, double paramValue )
