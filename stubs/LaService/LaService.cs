@@ -700,13 +700,13 @@ namespace La.StandIn
     /// Takes the acquisition lock and runs work on a background thread; the lock is released when
     /// it ends. StopAcquisition sets the stop event that work watches.
     /// </summary>
-    bool Begin( Guid guid, Action work )
+    void Begin( Guid guid, Action work )
     {
       lock ( sync )
       {
-        if ( acquiring )
+        if ( !Check( !acquiring, "An acquisition is already running" ) )
         {
-          return Check( false, "An acquisition is already running" );
+          return;
         }
         acquiring = true;
         acquisitionGuid = guid;
@@ -728,7 +728,6 @@ namespace La.StandIn
           Send( c => c.AcquisitionLockedChanged( new AcquisitionLockedEventArgs( AcquisitionLock() ) ) );
         }
       } );
-      return true;
     }
 
     AcquisitionLockInfo AcquisitionLock()
