@@ -862,7 +862,7 @@ namespace La.StandIn
       Remember();
       if ( MoveStage( new Point( x, y ) ) )
       {
-        Acquire( guid, AreaAt( stage, 1 ), null, null, 0, false, outputFolder );
+        AcquireSingleImage( guid );
       }
     }
 
