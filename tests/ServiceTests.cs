@@ -71,7 +71,7 @@ namespace La.Tests
     [Fact]
     public void StageAndFocusMoveWithinTheirRangesAndReportEachMove()
     {
-      Assert.Equal( new Size( 100000, 75000 ), service.GetStageRangeUm() );
+      Assert.Equal( new Size( 127760, 85480 ), service.GetStageRangeUm() );
       Assert.Equal( new[] { 0, 10000, 0.01 },
         new[] { service.GetFocusMinimumUm(), service.GetFocusMaximumUm(), service.GetFocusResolutionUm() } );
       service.SetStagePositionUm( 1000, 2000 );
@@ -103,7 +103,7 @@ namespace La.Tests
       Assert.Equal( new[] { "StageRangeUmChanged", "ObjectiveChanged", "PixelSizeUmChanged", "PictureSizeUmChanged",
         "MicroscopeLockedChanged", "WellPlateChanged", "PredefinedExperimentsChanged", "StartupDone" },
         events.WaitFor( "StartupDone" ) );
-      Assert.Equal( new Size( 100000, 75000 ), events.Args<StageRangeUmEventArgs>( "StageRangeUmChanged" )[0].StageRangeUm );
+      Assert.Equal( new Size( 127760, 85480 ), events.Args<StageRangeUmEventArgs>( "StageRangeUmChanged" )[0].StageRangeUm );
       Assert.Equal( new Size( 0.65, 0.65 ), events.Args<PixelSizeUmEventArgs>( "PixelSizeUmChanged" )[0].PixelSize );
       Assert.False( events.Args<MicroscopeLockedEventArgs>( "MicroscopeLockedChanged" )[0].MicroscopeLockInfo.IsLocked );
     }
@@ -292,10 +292,12 @@ namespace La.Tests
       Assert.Equal( "Well out of the plate", Errors( 1 ).Single() );
 
       service.SetFocusPositionUm( 500 );
-      Run( () => service.FindFocusInWells( new List<Well> { new Well( 0, 0 ), new Well( 1, 2 ) }, 5, Guid.NewGuid() ) );
-      Assert.Equal( new[] { 495, 505, 500.0, 495, 505, 500 },
+      Run( () => service.FindFocusInWells( new List<Well> { new Well( 0, 0 ), new Well( 1, 2 ), new Well( 7, 11 ) }, 5,
+        Guid.NewGuid() ) );
+      Assert.Equal( new[] { 495, 505, 500.0, 495, 505, 500, 495, 505, 500 },
         events.Args<FocusPositionUmEventArgs>( "FocusPositionUmChanged" ).Select( e => e.FocusPosition ) );
       Assert.Equal( 500, service.GetWellFocusPosition_um( new Well( 1, 2 ) ) );
+      Assert.Equal( 500, service.GetWellFocusPosition_um( new Well( 7, 11 ) ) );
       Assert.True( double.IsNaN( service.GetWellFocusPosition_um( new Well( 2, 2 ) ) ) );
       service.SetFocusPositionUm( 700 );
       service.MoveStageToWell( new Well( 0, 0 ) );
@@ -387,7 +389,7 @@ namespace La.Tests
       Assert.True( service.IsNavCamPresent() );
       service.AcquireNavCamOverview();
       var overview = events.Args<NavCamOverviewAcquiredEventArgs>( "NavCamOverviewAcquired" ).Single();
-      Assert.Equal( new[] { 0, 0, 100000, 75000.0 },
+      Assert.Equal( new[] { 0, 0, 127760, 85480.0 },
         new[] { overview.TopLeftX_um, overview.TopLeftY_um, overview.BottomRightX_um, overview.BottomRightY_um } );
       Assert.True( File.Exists( overview.FilePath ) );
     }

@@ -27,7 +27,7 @@ namespace La.StandIn
     const double ExposureMin = 0.1, ExposureMax = 10000, IntensityMin = 0, IntensityMax = 100;
     const int ChipSize = 2048, PlateRows = 8, PlateColumns = 12;
     const double WellPitch = 9000;
-    static readonly Size StageRange = new Size( 100000, 75000 );
+    static readonly Size StageRange = new Size( 127760, 85480 );
     static readonly Point WellA1 = new Point( 14380, 11240 );
     static readonly int[] Binnings = { 1, 2, 4 };
 
