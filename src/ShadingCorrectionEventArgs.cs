@@ -7,6 +7,7 @@ namespace Rendario.Applications.Perseus.La.Interfaces
   /// <summary>
   /// Holds one flag per channel, telling whether shading correction applies to it.
   /// </summary>
+  [DataContract]
   public class ShadingCorrectionEventArgs : EventArgs
   {
     /// <summary>

@@ -88,6 +88,9 @@ namespace La.Tests
       } );
       Assert.Equal( new object[] { "GFP", 12.5, 40.0, ContrastEnhancementMethod.Slow }, new object[] {
         protocol.Channel.ChannelName, protocol.ExposureTimeMs, protocol.IntensityPercent, protocol.ContrastEnhancement } );
+
+      var shading = RoundTrip( new ShadingCorrectionEventArgs( new List<bool> { true, false, true } ) );
+      Assert.Equal( new[] { true, false, true }, shading.ChannelCorrectionList );
     }
   }
 }
