@@ -267,7 +267,7 @@ namespace Rendario.Applications.Perseus.La.Interfaces
     ///   The acquisition channel currently set
     /// </param>
     /// <returns>
-    ///   ZStep_um or Numbers.Double.NaN if the value is irrelevant
+    ///   ZStep_um or Double.NaN if the value is irrelevant
     /// </returns>
     [OperationContract]
     double GetNyquistZStepUm( AcquisitionChannel currentChannel );
